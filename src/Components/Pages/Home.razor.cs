@@ -1,5 +1,5 @@
 using ControllerKeyMapper.Components.Layout;
-using ControllerKeyMapper.Pages;
+using ControllerKeyMapper.Components.Pages;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using System.Text;
