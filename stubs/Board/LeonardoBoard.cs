@@ -102,21 +102,21 @@ public sealed unsafe class LeonardoBoard : IDisposable
         {
             return;
         }
-        if (command == "@")
-        {
-            Send(JsonSerializer.Serialize(map.ToDictionary(entry => entry.Key, entry => entry.Value.ToString())));
-        }
-        else if (command == "#")
-        {
-            map = Defaults();
-            Send(JsonSerializer.Serialize(map.ToDictionary(entry => entry.Key, entry => entry.Value.ToString())));
-        }
-        else if (command.StartsWith('{'))
+        if (command.StartsWith('{'))
         {
             map = JsonSerializer.Deserialize<Dictionary<string, string>>(command)!.ToDictionary(
                 entry => entry.Key,
                 entry => entry.Value.Length == 1 ? entry.Value[0] : (char)int.Parse(entry.Value));
             Send("&");
+            return;
+        }
+        if (command == "#")
+        {
+            map = Defaults();
+        }
+        if (command is "@" or "#")
+        {
+            Send(JsonSerializer.Serialize(map.ToDictionary(entry => entry.Key, entry => entry.Value.ToString())));
         }
     }
 

@@ -1,5 +1,5 @@
 // Plays the MAUI platform head's part on this machine, which has no MAUI workload: it builds the app
-// as MauiProgram does, takes App's window and MainPage's BlazorWebView, and hands that web view and
+// through MauiProgram, takes App's window and MainPage's BlazorWebView, and hands that web view and
 // the app's services to the web view stand-in, which serves the page to a browser on 127.0.0.1 at
 // the port that the setting WEBVIEW_PORT gives (5080 when unset).
 using Microsoft.AspNetCore.Components.WebView.Maui;
@@ -14,7 +14,7 @@ public static class Program
 		var window = (Window)mauiApp.Services.GetRequiredService<IApplication>().CreateWindow(null);
 		var webView = (BlazorWebView)((ContentPage)window.Page!).Content;
 		var port = int.Parse(Environment.GetEnvironmentVariable("WEBVIEW_PORT") ?? "5080");
-		await using var host = await BrowserWebView.StartAsync(webView, mauiApp.Services, port);
+		await BrowserWebView.StartAsync(webView, mauiApp.Services, port);
 		Console.WriteLine($"Window height: {window.Height}. Press Ctrl+C to close the app.");
 		await Task.Delay(Timeout.Infinite);
 	}
