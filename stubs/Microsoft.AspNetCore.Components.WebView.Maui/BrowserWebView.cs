@@ -16,9 +16,9 @@ public sealed class BrowserWebView : WebViewManager
 {
     const string SocketPath = "/_webview/socket";
     const string ScriptPath = "/_webview/external.js";
-    const string Script = """
+    const string Script = $$"""
         (() => {
-            const socket = new WebSocket(`ws://${location.host}/_webview/socket`);
+            const socket = new WebSocket(`ws://${location.host}{{SocketPath}}`);
             const receivers = [];
             window.external = {
                 sendMessage: message => socket.send(message),
