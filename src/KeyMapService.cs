@@ -45,15 +45,14 @@ public class KeyMapService : IKeyMapService
     /// <returns>True if successful, false if not.</returns>
     public bool LoadKeyMap(string keyMapAsString)
     {
-        // Only malformed JSON is caught; a type mismatch such as a multi-character string value
-        // raises a different exception and propagates.
+        // Malformed JSON and a type mismatch such as a multi-character string value are refused.
         try
         {
-            // The input "null" deserializes to null and would leave the map null despite the
-            // returned true.
-            KeyMapForController = JsonConvert.DeserializeObject<Dictionary<string, char>>(keyMapAsString)!;
+            // The input "null" deserializes to null, which is refused and leaves the map as it was.
+            KeyMapForController = JsonConvert.DeserializeObject<Dictionary<string, char>>(keyMapAsString)
+                ?? throw new JsonSerializationException("The map is null.");
         }
-        catch (JsonReaderException)
+        catch (JsonException)
         {
             return false;
         }

@@ -27,12 +27,12 @@ public class SerialService : ISerialService
     /// <returns>The COM port that the Leonardo is on</returns>
     public string FindLeonardoComPort()
     {
-        // Takes the first PnP device described as 'Arduino Leonardo'; with none found the result
-        // is null and the indexer below throws.
-        ManagementObject queryResult = new ManagementObjectSearcher("SELECT * FROM Win32_PnPEntity WHERE Description = 'Arduino Leonardo'")
-            .Get()
+        // Takes the first PnP device described as 'Arduino Leonardo'; with none found it throws.
+        using ManagementObjectSearcher searcher = new("SELECT * FROM Win32_PnPEntity WHERE Description = 'Arduino Leonardo'");
+        using ManagementObjectCollection devices = searcher.Get();
+        using ManagementObject queryResult = devices
             .Cast<ManagementObject>()
-            .FirstOrDefault()!;
+            .FirstOrDefault() ?? throw new Exception("Could not find Arduino Leonardo!");
         return ExtractComPort(queryResult["Caption"].ToString()!);
     }
 
@@ -192,12 +192,13 @@ public class SerialService : ISerialService
             // Create a waiting task, but a run connect with it, and wait on that instead
             // for a more reliable slow down of the application. Gives the arduino time
             // to write to eeprom too.
-            var waiter = CheckForAcknowledgement(port);
+            var waiter = Task.Run(() => CheckForAcknowledgement(port));
             // Gives up after 5 seconds without the board's acknowledgement.
             if (await Task.WhenAny(waiter, Task.Delay(5000)) != waiter)
             {
                 throw new Exception("Could not map new mappings!");
             }
+            await waiter;
         }
         catch (Exception)
         {
@@ -236,9 +237,8 @@ public class SerialService : ISerialService
     /// <returns></returns>
     Task CheckForAcknowledgement(SerialPort port)
     {
-        // Reads synchronously and discards everything until the '&' acknowledgement; the task is
-        // returned only after that, so it is already complete when the caller races it against the
-        // delay.
+        // Reads synchronously and discards everything until the '&' acknowledgement; the caller runs
+        // it on a worker thread, so that it can race it against the delay.
         bool complete = false;
         port.ReadTimeout = 5000;
         if (!port.IsOpen)

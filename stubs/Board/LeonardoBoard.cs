@@ -29,6 +29,13 @@ public sealed unsafe class LeonardoBoard : IDisposable
     /// </summary>
     public bool Mute { get; set; }
 
+    /// <summary>
+    /// A board that answers a map with its menu's dots, over and over, and never with '&amp;'.
+    /// </summary>
+    public bool Chatty { get; set; }
+
+    volatile bool chatting;
+
     public LeonardoBoard(string portName)
     {
         PortName = portName;
@@ -74,6 +81,10 @@ public sealed unsafe class LeonardoBoard : IDisposable
         {
             if (poll(&wait, 1, 100) <= 0)
             {
+                if (chatting)
+                {
+                    Send(".");
+                }
                 continue;
             }
             int count;
@@ -100,6 +111,11 @@ public sealed unsafe class LeonardoBoard : IDisposable
     {
         if (Mute)
         {
+            return;
+        }
+        if (command.StartsWith('{') && Chatty)
+        {
+            chatting = true;
             return;
         }
         if (command.StartsWith('{'))

@@ -2,14 +2,17 @@
 // references it only there. What is plugged in lives in the working directory: one folder per WMI
 // class (wmi/Win32_PnPEntity), one file per device, one "Property=value" line per property. The
 // board stand-in writes its own file there while it runs. A query selects the devices of its class
-// that match each "Property = 'value'" of its WHERE.
+// that match each "Property = 'value'" of its WHERE. Nothing here holds a
+// handle, so Dispose does nothing.
 using System.Collections;
 using System.Text.RegularExpressions;
 
 namespace System.Management;
 
-public class ManagementObjectSearcher(string queryString)
+public class ManagementObjectSearcher(string queryString) : IDisposable
 {
+    public void Dispose() { }
+
     public ManagementObjectCollection Get()
     {
         var query = Regex.Match(queryString, @"^\s*SELECT\s+\*\s+FROM\s+(\w+)(?:\s+WHERE\s+(.+?))?\s*$", RegexOptions.IgnoreCase);
@@ -39,13 +42,17 @@ public class ManagementObjectSearcher(string queryString)
     }
 }
 
-public class ManagementObjectCollection(List<ManagementObject> objects) : IEnumerable
+public class ManagementObjectCollection(List<ManagementObject> objects) : IEnumerable, IDisposable
 {
+    public void Dispose() { }
+
     public IEnumerator GetEnumerator() => objects.GetEnumerator();
 }
 
-public class ManagementObject
+public class ManagementObject : IDisposable
 {
+    public void Dispose() { }
+
     readonly Dictionary<string, string> properties = new(StringComparer.OrdinalIgnoreCase);
 
     public object? this[string propertyName] => properties.GetValueOrDefault(propertyName);

@@ -43,6 +43,25 @@ public class HomeTests : BunitContext
         Assert.Equal('a', keyMap.KeyMapForController["0"]);
     }
 
+    [Fact]
+    public async Task PortThatFailsShowsItsErrorAndNoProgressBar()
+    {
+        using var board = new LeonardoBoard("COM45");
+        var app = MauiProgram.CreateMauiApp();
+        Services.AddFallbackServiceProvider(app.Services);
+        var page = Render<Routes>();
+        page.WaitForAssertion(() => Assert.Equal(33, page.FindAll(".controller-button").Count), TimeSpan.FromSeconds(10));
+        File.Delete(board.PortName);
+
+        foreach (var label in new[] { "Submit Mappings", "Reset Controller to Defaults", "Reload Serial Port" })
+        {
+            await Press(page, label);
+            page.WaitForAssertion(() => Assert.Contains("COM45", page.FindAll("small").Last().TextContent), TimeSpan.FromSeconds(10));
+            Assert.Empty(page.FindAll("progress"));
+            Assert.Equal(33, page.FindAll(".controller-button").Count);
+        }
+    }
+
     static Task Press(IRenderedComponent<Routes> page, string label)
     {
         return page.FindAll("button").Single(button => button.TextContent == label).ClickAsync(new());

@@ -22,8 +22,9 @@ public class KeyMapServiceTests
     }
 
     [Fact]
-    public void MalformedJsonIsRefused()
+    public void MalformedJsonAndWrongValuesAreRefused()
     {
         Assert.False(keyMap.LoadKeyMap("ERROR! Could not parse message from serial port"));
+        Assert.False(keyMap.LoadKeyMap("{\"0\":\"ab\"}"));
     }
 }

@@ -61,6 +61,16 @@ public class SerialServiceTests
     }
 
     [Fact]
+    public async Task SubmitToABoardThatKeepsTalkingWithoutTheAcknowledgementFails()
+    {
+        using var board = new LeonardoBoard("COM46") { Chatty = true };
+
+        var submit = serial.SerializeAndTransmitNewMaps(board.PortName, new() { ["0"] = 'a' });
+        var failure = await Assert.ThrowsAsync<Exception>(() => submit.WaitAsync(TimeSpan.FromSeconds(15)));
+        Assert.Equal("Could not map new mappings!", failure.Message);
+    }
+
+    [Fact]
     public void ListsEachPortNameOnce()
     {
         var ports = new SerialService().ListPortsOnComputer();

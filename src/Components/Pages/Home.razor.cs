@@ -25,10 +25,20 @@ public partial class Home : ComponentBase
 	public async Task SendAndCheck()
 	{ 
 		StartLoading();
-		await Task.Run(async () =>
+		try
 		{
-			await SerialService.SerializeAndTransmitNewMaps(CurrentPort, KeyMapService.KeyMapForController);
-		});
+			await Task.Run(async () =>
+			{
+				await SerialService.SerializeAndTransmitNewMaps(CurrentPort, KeyMapService.KeyMapForController);
+			});
+		}
+		catch (Exception ex)
+		{
+			ErrorMessage = ex.Message;
+			IsLoading = false;
+			StateHasChanged();
+			return;
+		}
         IsLoading = false;
 		StateHasChanged();
 
@@ -37,18 +47,27 @@ public partial class Home : ComponentBase
 		await SetMappingAccordingToPort(CurrentPort);
 	}
 
-    protected override Task OnInitializedAsync()
+    protected override async Task OnInitializedAsync()
     {
-		ScanForLeonardo();
-        return base.OnInitializedAsync();
+		await ScanForLeonardo();
+        await base.OnInitializedAsync();
     }
 
-    public void ScanForLeonardo() 
+    public async Task ScanForLeonardo() 
 	{
 		
-		CurrentPort = SerialService.FindLeonardoComPort();
+		try
+		{
+			CurrentPort = SerialService.FindLeonardoComPort();
+		}
+		catch (Exception ex)
+		{
+			ErrorMessage = ex.Message;
+			StateHasChanged();
+			return;
+		}
 		Thread.Sleep(500);
-		SetMappingAccordingToPort(CurrentPort);
+		await SetMappingAccordingToPort(CurrentPort);
 		StateHasChanged();
 	}
 
@@ -56,16 +75,23 @@ public partial class Home : ComponentBase
 	{
 		CurrentPort = portName;
         StartLoading();
-        await Task.Run(async () =>
+        try
         {
-            var controllerResponse = await SerialService.RequestMapping(portName);
-			// On failure, the raw controller response goes into the toast so the received text can
-			// be inspected.
-			if (!KeyMapService.LoadKeyMap(controllerResponse)) 
-			{
-                await Toast.Make($"Could not load map from Game Controller. This is what we received: {controllerResponse}", CommunityToolkit.Maui.Core.ToastDuration.Short, 14).Show();
-			}
-        });
+            await Task.Run(async () =>
+            {
+                var controllerResponse = await SerialService.RequestMapping(portName);
+				// On failure, the raw controller response goes into the toast so the received text can
+				// be inspected.
+				if (!KeyMapService.LoadKeyMap(controllerResponse)) 
+				{
+                    await Toast.Make($"Could not load map from Game Controller. This is what we received: {controllerResponse}", CommunityToolkit.Maui.Core.ToastDuration.Short, 14).Show();
+				}
+            });
+        }
+        catch (Exception ex)
+        {
+            ErrorMessage = ex.Message;
+        }
         IsLoading = false;
         StateHasChanged();
     }
@@ -73,10 +99,20 @@ public partial class Home : ComponentBase
 	private async void SendResetCommand(MouseEventArgs e) 
 	{
 		StartLoading();
-		await Task.Run(async () =>
+		try
 		{
-			await SerialService.RequestReset(CurrentPort);
-		});
+			await Task.Run(async () =>
+			{
+				await SerialService.RequestReset(CurrentPort);
+			});
+		}
+		catch (Exception ex)
+		{
+			ErrorMessage = ex.Message;
+			IsLoading = false;
+			StateHasChanged();
+			return;
+		}
 		IsLoading = false;
 		StateHasChanged();
 
