@@ -113,13 +113,13 @@ public sealed unsafe class LeonardoBoard : IDisposable
         {
             return;
         }
-        if (command.StartsWith('{') && Chatty)
-        {
-            chatting = true;
-            return;
-        }
         if (command.StartsWith('{'))
         {
+            if (Chatty)
+            {
+                chatting = true;
+                return;
+            }
             map = JsonSerializer.Deserialize<Dictionary<string, string>>(command)!.ToDictionary(
                 entry => entry.Key,
                 entry => entry.Value.Length == 1 ? entry.Value[0] : (char)int.Parse(entry.Value));

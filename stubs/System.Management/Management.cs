@@ -2,8 +2,8 @@
 // references it only there. What is plugged in lives in the working directory: one folder per WMI
 // class (wmi/Win32_PnPEntity), one file per device, one "Property=value" line per property. The
 // board stand-in writes its own file there while it runs. A query selects the devices of its class
-// that match each "Property = 'value'" of its WHERE. Nothing here holds a
-// handle, so Dispose does nothing.
+// that match each "Property = 'value'" of its WHERE. Nothing here holds a handle, so Dispose does
+// nothing.
 using System.Collections;
 using System.Text.RegularExpressions;
 
