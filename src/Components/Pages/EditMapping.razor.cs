@@ -81,7 +81,7 @@ namespace ControllerKeyMapper.Components.Pages
                 builder.AddAttribute(27, "aria-describedby", "invalid-helper");
                 builder.AddAttribute(28, "aria-invalid", IsValid ? "" : "true");
                 builder.AddAttribute(29, "aria-label", "mapped char");
-                builder.AddAttribute(30, "value", (object)MappedValue);
+                builder.AddAttribute(30, "value", MappedValue);
                 // A missing value becomes null, which ChangeNormalKey treats as invalid input.
                 builder.AddAttribute(31, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, args => ChangeNormalKey(args?.Value?.ToString())));
                 builder.CloseElement();
@@ -89,7 +89,7 @@ namespace ControllerKeyMapper.Components.Pages
             else
             {
                 builder.OpenElement(32, "select");
-                builder.AddAttribute(33, "value", (object)MappedValue);
+                builder.AddAttribute(33, "value", MappedValue);
                 builder.AddAttribute(34, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, args => ChangeSpecialKey(args.Value)));
                 builder.AddAttribute(35, "aria-label", "Select Mapped Value");
                 builder.AddAttribute(36, "required");
@@ -98,7 +98,7 @@ namespace ControllerKeyMapper.Components.Pages
                 foreach (var option in SpecialOptionList.Options)
                 {
                     builder.OpenElement(37, "option");
-                    builder.AddAttribute(38, "value", (object)option.Value);
+                    builder.AddAttribute(38, "value", option.Value);
                     builder.AddContent(39, option.Key);
                     builder.CloseElement();
                 }
